@@ -479,15 +479,15 @@ namespace SmartView.CustomLogic
 			double minvalue = (double)fMin.Value;  // Minimum of the scale 
 			double maxvalue = (double)fMax.Value;   // Maximum of the scale 
 			double currentvalue = (double)fValue.Value;  // Current value  
-			double currentValue1 = (currentvalue - minvalue);   //This substracts the minimum from the current value 
+			double valueAboveMin = (currentvalue - minvalue);   //This substracts the minimum from the current value 
 
 
-			double currentRatio = (100 / (maxvalue - minvalue));  // Percent per unit of the scale
+			double percentPerUnit = (100 / (maxvalue - minvalue));  // Percent per unit of the scale
 
-			double currenValue2 = (currentValue1 * currentRatio) * 1.8;
+			double scaleAngle = (valueAboveMin * percentPerUnit) * 1.8;
 
 			//Rotate the needle
-			Needle.Angle = ((double)currenValue2 - 90);
+			Needle.Angle = (scaleAngle - 90);
 
 			string Specifier = (string)sSpecifier.Value;
 			Label2.Text = currentvalue.ToString(Specifier);
