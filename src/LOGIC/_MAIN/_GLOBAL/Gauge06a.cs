@@ -494,8 +494,7 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags715e75db_d496_4a23_a7f2_a76aaba43616()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags715e75db_d496_4a23_a7f2_a76aaba43616()
 		{
@@ -516,14 +515,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags0f52d148_d935_450d_9a39_725e2251eb14()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags0f52d148_d935_450d_9a39_725e2251eb14()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{iBkgColor.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{iBkgColor.GetSubscribedProperty(0)};
 		}
 		public object Func____d253a6bc_9a6f_45fc_a127_7d812aec01dc(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -531,14 +527,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTagsd253a6bc_9a6f_45fc_a127_7d812aec01dc()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTagsd253a6bc_9a6f_45fc_a127_7d812aec01dc()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
 		}
 		public object Func____09a9ac92_4349_4a69_820e_3edb1d06c278(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -546,14 +539,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags09a9ac92_4349_4a69_820e_3edb1d06c278()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags09a9ac92_4349_4a69_820e_3edb1d06c278()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
 		}
 		public object Func____ec1285a1_4be5_4ab9_b321_6928746a32bc(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -561,14 +551,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTagsec1285a1_4be5_4ab9_b321_6928746a32bc()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTagsec1285a1_4be5_4ab9_b321_6928746a32bc()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{sTitle.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{sTitle.GetSubscribedProperty(0)};
 		}
 		public object Func____96515621_331a_4518_83ce_98902d4f92ce(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -576,14 +563,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags96515621_331a_4518_83ce_98902d4f92ce()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags96515621_331a_4518_83ce_98902d4f92ce()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{iTest.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{iTest.GetSubscribedProperty(0)};
 		}
 		public object Func____9d99da1f_985f_4b1a_8a5d_6073522f8f42(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -591,14 +575,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags9d99da1f_985f_4b1a_8a5d_6073522f8f42()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags9d99da1f_985f_4b1a_8a5d_6073522f8f42()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{fMax.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{fMax.GetSubscribedProperty(0)};
 		}
 		public object Func____70810ee7_281d_4399_afd4_f32dde4af046(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -606,14 +587,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTags70810ee7_281d_4399_afd4_f32dde4af046()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTags70810ee7_281d_4399_afd4_f32dde4af046()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{iTextColor.GetSubscribedProperty(0)};
 		}
 		public object Func____e744de2a_b919_406e_831a_a64ca698c8de(Kernel.Tag.ITagProperty[] Dynamic_Tag_Var_For_Script)
 		{
@@ -621,14 +599,11 @@ namespace SmartView.CustomLogic
 		}
 		public Kernel.Tag.ITagProperty[] GetTagse744de2a_b919_406e_831a_a64ca698c8de()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{};
 		}
 		public Kernel.Tag.ITagProperty[] GetScreenTagse744de2a_b919_406e_831a_a64ca698c8de()
 		{
-			Kernel.Tag.ITagProperty[] tagsToReturn={};
-			tagsToReturn=new Kernel.Tag.ITagProperty[]{fMin.GetSubscribedProperty(0)};
-			return tagsToReturn;
+			return new Kernel.Tag.ITagProperty[]{fMin.GetSubscribedProperty(0)};
 		}
 		
 		public void Startup(Kernel.Logic.ILogicalUnit sender)
